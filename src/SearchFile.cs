@@ -46,8 +46,15 @@ namespace IEHelper
                 if (file is DirectoryInfo)
                 {
                     // Recurses into every subfolder with the same table, so rows from all depths
-                    // pile up in one DataTable. The return value of the inner call is ignored.
-                    searchfile(file.FullName,extname);
+                    // pile up in one DataTable. The return value of the inner call is ignored, and a
+                    // subfolder that can't be read is skipped.
+                    try
+                    {
+                        searchfile(file.FullName,extname);
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
                 }
                 else 
                 {
@@ -108,8 +115,8 @@ namespace IEHelper
                     }
                 }
             }
-            // Always returns true. An error such as an unreadable folder surfaces as an exception,
-            // not false.
+            // Always returns true. An error such as an unreadable starting folder surfaces as an
+            // exception, not false.
             return true;
         }
     }

@@ -69,6 +69,21 @@ namespace IEHelper.Tests
         }
 
         [Fact]
+        public void UnreadableSubfolderIsSkipped()
+        {
+            string top = Make("a.txt", 1);
+            string denied = Directory.CreateDirectory(Path.Combine(root, "denied"), UnixFileMode.None).FullName;
+            try
+            {
+                Assert.Equal(new[] { top }, Search("*").Select(row => row["FILEPATH"]));
+            }
+            finally
+            {
+                File.SetUnixFileMode(denied, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            }
+        }
+
+        [Fact]
         public void MissingFolderThrows()
         {
             Assert.Throws<DirectoryNotFoundException>(() => new SearchFile().searchfile(Path.Combine(root, "none"), "*"));
